@@ -1,0 +1,28 @@
+namespace WeltaTra.Context.Migrations
+{
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.4.4")]
+    public sealed partial class MigrationAlteracaoDeTipoNoMonitoramento : IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(MigrationAlteracaoDeTipoNoMonitoramento));
+        
+        string IMigrationMetadata.Id
+        {
+            get { return "202104292030590_MigrationAlteracaoDeTipoNoMonitoramento"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

@@ -1,0 +1,130 @@
+using WeltaTra.Domain.Context;
+using WeltaTra.Domain.Dto;
+using WeltaTra.Domain.Models;
+using IronBug.Helpers;
+using IronBug.Mappers;
+using IronBug.Security;
+using System;
+using System.Data.Entity;
+using System.Data.Entity.Migrations;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Web.Http;
+using WeltaTra.Domain.Mensageria;
+
+namespace WeltaTra.WebApi.Controllers
+{
+    [RoutePrefix("Clientes")]
+    public class ClienteController : BaseController
+    {
+        private readonly IWeltaTraContext _context;
+        private readonly IGerenciadorOneSignal _gerenciadorOneSignal;
+
+        public ClienteController(IWeltaTraContext context, IGerenciadorOneSignal gerenciadorOneSignal)
+        {
+            _context = context;
+            _gerenciadorOneSignal = gerenciadorOneSignal;
+        }
+
+        [Route, HttpGet]
+        public async Task<IHttpActionResult> Get()
+        {
+            var clienteLogado = this.Cliente();
+            if (clienteLogado == null)
+            {
+                return BadRequest("É necessário estar logado");
+            }
+
+            var cliente = await _context.Clientes.AsNoTracking().FirstOrDefaultAsync(x => x.Id == clienteLogado.Id);
+            if (cliente is null)
+            {
+                return BadRequest("Não foi encontrado cliente com o ID fornecido");
+            }
+
+            var clienteResponse = new
+            {
+                cliente.Id,
+                cliente.Nome,
+                cliente.Email,
+                cliente.Senha,
+                cliente.DataDeNascimento,
+                cliente.PlayerId
+            };
+
+            return Ok(clienteResponse);
+        }
+
+        [AllowAnonymous, Route, HttpPost]
+        public async Task<IHttpActionResult> Save([FromBody] ClienteCreateDto viewModel)
+        {
+            var emailInvalido = !_context.Usuarios.AsNoTracking().Where(q => !q.Excluido).Any(q => q.Email == viewModel.Email && q.Id != viewModel.Id);
+            if (!emailInvalido)
+            {
+                return BadRequest("O e-mail informado não está disponível");
+            }
+
+            var cliente = viewModel.Map().To<Cliente>();
+            cliente.Senha = PasswordHelper.Encrypt(cliente.Senha);
+
+            _context.Clientes.AddOrUpdate(cliente);
+            await _context.SaveChangesAsync();
+
+            return Ok("Salvo com sucesso!");
+        }
+
+        [Route, HttpPut]
+        public async Task<IHttpActionResult> Update([FromBody] ClienteDto viewModel)
+        {
+            var clienteLogado = this.Cliente();
+            if (clienteLogado == null)
+            {
+                return BadRequest("É necessário estar logado");
+            }
+
+            var cliente = viewModel.Map().To<Cliente>();
+            var clienteEncontrado = await _context.Clientes.AsNoTracking().FirstOrDefaultAsync(q => q.Id == clienteLogado.Id);
+
+            cliente.Id = clienteEncontrado.Id;
+            cliente.Senha = clienteEncontrado.Senha;
+            cliente.PlayerId = clienteEncontrado.PlayerId;
+            cliente.Email = clienteEncontrado.Email;
+
+            _context.Clientes.AddOrUpdate(cliente);
+            await _context.SaveChangesAsync();
+
+            return Ok("Cliente atualizado com sucesso");
+        }
+
+        [Route("UpdatePlayerId"), HttpPut]
+        public async Task<IHttpActionResult> UpdatePlayerId([FromBody] ClienteOneSignal clienteOneSignal)
+        {
+            var clienteLogado = this.Cliente();
+            if (clienteLogado == null)
+            {
+                return BadRequest("É necessário estar logado");
+            }
+
+            var clienteEncontrado = await _context.Clientes.FirstOrDefaultAsync(q => q.Id == clienteLogado.Id);
+            clienteEncontrado.PlayerId = clienteOneSignal.PlayerId;
+
+            await _context.SaveChangesAsync();
+
+            return Ok("Cliente atualizado com sucesso");
+        }
+
+        [AllowAnonymous, Route("TestarNotificacao"), HttpPost]
+        public IHttpActionResult TestarNotificacao([FromBody] OneSignalDto viewModel)
+        {
+            if (string.IsNullOrWhiteSpace(viewModel.PlayerId))
+            {
+                _gerenciadorOneSignal.Testar(viewModel.Mensagem, null);
+            }
+            else
+            {
+                _gerenciadorOneSignal.Testar(viewModel.Mensagem, viewModel.PlayerId);
+            }
+
+            return Ok("Mensagem enviada");
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace WeltaTra.Domain.Interfaces
+{
+    public interface IEntity
+    {
+        int Id { get; set; }
+    }
+}

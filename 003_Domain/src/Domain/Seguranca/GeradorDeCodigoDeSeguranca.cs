@@ -1,0 +1,13 @@
+using WeltaTra.Domain.Seguranca;
+using IronBug.Context;
+using IronBug.Helpers;
+
+namespace WeltaTra.Domain.Seguranca
+{
+    public interface IGeradorDeCodigoDeSeguranca
+    {
+        string Gerar(int id);
+
+        int Recuperar(string codigo);
+    }
+}

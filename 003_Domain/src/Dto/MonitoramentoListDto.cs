@@ -1,0 +1,24 @@
+using WeltaTra.Domain.Models;
+using System;
+
+namespace WeltaTra.Domain.Dto
+{
+    public class MonitoramentoListDto
+    {
+        public int Id { get; set; }
+
+        public int IdIdoso { get; set; }
+
+        public DateTime Data { get; set; }
+
+        public int? FrequenciaCardiaca { get; set; }
+
+        public int? Sistolica { get; set; }
+
+        public int? Diastolica { get; set; }
+
+        public int? Saturacao { get; set; }
+
+        public decimal? AcucarNoSangue { get; set; }
+    }
+}

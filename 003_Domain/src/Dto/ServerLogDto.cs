@@ -1,0 +1,14 @@
+using System;
+
+namespace WeltaTra.Domain.Dto
+{
+    public class ServerLogDto
+    {
+
+        public int Id { get; set; }
+
+        public string TextoLog { get; set; }
+
+        public DateTime DataHora { get; set; }
+    }
+}

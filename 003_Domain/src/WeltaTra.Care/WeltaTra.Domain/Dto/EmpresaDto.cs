@@ -1,0 +1,10 @@
+namespace WeltaTra.Domain.Dto
+{
+    public class EmpresaDto : UsuarioDto
+    {
+    }
+
+    public class EmpresaCreateDto : UsuarioCreateDto
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace WeltaTra.Domain.Dto
+{
+    public class ResponseBadRequestDto
+    {
+        public string Message { get; set; }
+    }
+}

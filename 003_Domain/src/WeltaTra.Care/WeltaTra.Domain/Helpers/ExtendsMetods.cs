@@ -1,0 +1,36 @@
+using WeltaTra.Domain.Interfaces;
+using System;
+using System.Linq;
+using System.Linq.Expressions;
+
+namespace WeltaTra.Domain.Helpers
+{
+    public static class ExtendsMetods
+    {
+        public static IQueryable<T> VerificaPermissao<T>(this IQueryable<T> source, IUsuarioSessao usuarioSessao, string codigo = "Id")
+        {
+            if (!usuarioSessao.Master)
+            {
+                return source.Where(ExpressionBuilder.Igual<T>(codigo, usuarioSessao.Id));
+            }
+
+            return source;
+        }
+
+        public static IQueryable<T> ContainsText<T>(this IQueryable<T> source, Expression<Func<T, string>> selector, string text)
+        {
+            if (source == null) { throw new ArgumentNullException(); }
+            if (string.IsNullOrEmpty(text)) { return source; }
+            var propertyName = ((MemberExpression)selector.Body).Member.Name;
+
+            return source.Where(ExpressionBuilder.Igual<T>(propertyName, 1));
+        }
+
+        public static int? checkNull(this string value)
+        {
+            var i = Convert.ToInt32(value);
+            if (i > 0) return i;
+            return null;
+        }
+    }
+}

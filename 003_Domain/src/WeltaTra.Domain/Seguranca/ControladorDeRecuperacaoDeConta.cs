@@ -1,0 +1,44 @@
+using System;
+using System.Linq;
+using WeltaTra.Domain.Context;
+using WeltaTra.Domain.Mensageria;
+using IronBug.Security;
+
+namespace WeltaTra.Domain.Seguranca
+{
+    internal class ControladorDeRecuperacaoDeConta : IControladorDeRecuperacaoDeConta
+    {
+        private readonly IWeltaTraContext _context;
+        private readonly IEnviadorDeEmails _enviadorDeEmail;
+        private readonly IGeradorDeCodigoDeSeguranca _geradorDeCodigoDeSeguranca;
+
+        public ControladorDeRecuperacaoDeConta(IWeltaTraContext context, IEnviadorDeEmails enviadorDeEmail, IGeradorDeCodigoDeSeguranca geradorDeCodigoDeSeguranca)
+        {
+            _context = context;
+            _enviadorDeEmail = enviadorDeEmail;
+            _geradorDeCodigoDeSeguranca = geradorDeCodigoDeSeguranca;
+        }
+
+        public void EnviarConfirmacao(string email, string url)
+        {
+            var usuario = _context.Usuarios.SingleOrDefault(q => q.Email == email);
+            if (usuario == null)
+            {
+                throw new Exception($"Esse e-mail não está cadastrado");
+            }
+
+            var codigoDeSeguranca = _geradorDeCodigoDeSeguranca.Gerar(usuario.Id);
+            _enviadorDeEmail.RecuperarSenha(usuario, url, codigoDeSeguranca);
+        }
+
+        public void GerarNovaSenha(string codigo)
+        {
+            var idUsuario = _geradorDeCodigoDeSeguranca.Recuperar(codigo);
+            var usuario = _context.Usuarios.Find(idUsuario);
+            usuario.Senha = PasswordHelper.MakePronounceablePassword(6);
+            _context.SaveChanges();
+
+            _enviadorDeEmail.NovaSenha(usuario);
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+namespace WeltaTra.Domain.Seguranca
+{
+    internal class GeradorDeCodigoDeSeguranca : IGeradorDeCodigoDeSeguranca
+    {
+        private static readonly Dictionary<string, int> Codigos;
+
+        static GeradorDeCodigoDeSeguranca()
+        {
+            Codigos = new Dictionary<string, int>();
+        }
+
+        public string Gerar(int id)
+        {
+            var codigo = Convert.ToBase64String(Encoding.UTF8.GetBytes("IRONBUG" + Guid.NewGuid()));
+            Codigos.Add(codigo, id);
+            return codigo;
+        }
+
+        public int Recuperar(string codigo)
+        {
+            codigo = codigo ?? "";
+            codigo = codigo.Replace(' ', '+');
+            if (Codigos.ContainsKey(codigo))
+            {
+                return Codigos[codigo];
+            }
+
+            return 0;
+        }
+    }
+}

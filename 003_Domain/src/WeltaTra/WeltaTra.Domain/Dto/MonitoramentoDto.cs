@@ -1,0 +1,7 @@
+namespace WeltaTra.Domain.Dto
+{
+    public class MonitoramentoDto : MonitoramentoListDto
+    {
+        public virtual PulseiraDto Pulseira { get; set; }
+    }
+}
