@@ -1,5 +1,4 @@
 using WeltaTra.Domain.Seguranca;
-using IronBug.Context;
 using IronBug.Helpers;
 
 namespace WeltaTra.Domain.Seguranca

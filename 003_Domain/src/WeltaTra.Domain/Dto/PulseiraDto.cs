@@ -1,5 +1,5 @@
 using WeltaTra.Domain.Enums;
-using IronBug.Helpers;
+using WeltaTra.Domain.Helpers;
 using System;
 
 namespace WeltaTra.Domain.Dto
@@ -26,7 +26,7 @@ namespace WeltaTra.Domain.Dto
             {
                 if (ModoDeTrabalho != null)
                 {
-                    return EnumHelper.DisplayName(ModoDeTrabalho.Value);
+                    return ModoDeTrabalho.Value.ToDescriptionString();
                 }
 
                 return "Não definido";

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using WeltaTra.Domain.Context;
+using WeltaTra.Domain.Helpers;
 using WeltaTra.Domain.Mensageria;
 using IronBug.Security;
 
@@ -35,8 +36,11 @@ namespace WeltaTra.Domain.Seguranca
         {
             var idUsuario = _geradorDeCodigoDeSeguranca.Recuperar(codigo);
             var usuario = _context.Usuarios.Find(idUsuario);
-            usuario.Senha = PasswordHelper.MakePronounceablePassword(6);
+            var novaSenha = SenhaHelper.GerarSenhaPronunciavel(6);
+            usuario.Senha = PasswordHelper.Encrypt(novaSenha);
             _context.SaveChanges();
+            _context.EntityStateDetachedAll();
+            usuario.Senha = novaSenha;
 
             _enviadorDeEmail.NovaSenha(usuario);
         }

@@ -1,4 +1,3 @@
-using IronBug.Security;
 
 namespace WeltaTra.Domain.Helpers
 {
@@ -12,12 +11,12 @@ namespace WeltaTra.Domain.Helpers
             _connectionString = connectionString;
         }
 
-        public string GetStringConnectionDescriptografada => EncryptHelper.Decrypt(_connectionString, CHAVE);
+        public string GetStringConnectionDescriptografada => Converter.Decrypt(_connectionString, CHAVE);
 
         public static string GerarStringConexaoCriptografada(string server, string banco, string usuario, string senha)
         {
 
-            return EncryptHelper.Encrypt($"Server={server};" +
+            return Converter.Encrypt($"Server={server};" +
                                                 $"Initial Catalog={banco};" +
                                                 "Persist Security Info=True;" +
                                                 $"User ID={usuario};" +
@@ -25,7 +24,7 @@ namespace WeltaTra.Domain.Helpers
                                                 "MultipleActiveResultSets=True;", CHAVE);
         }
 
-        public string GetStringConnectionCriptografada => EncryptHelper.Encrypt(_connectionString, CHAVE);
+        public string GetStringConnectionCriptografada => Converter.Encrypt(_connectionString, CHAVE);
 
     }
 }
