@@ -26,6 +26,7 @@ namespace WeltaTra.Domain.Properties
             Mensageria();
             Seguranca();
             LocalizacoesLBS();
+            ServerLog();
         }
 
         private void Alarmes()

@@ -1,4 +1,5 @@
 using WeltaTra.Domain.Interfaces;
+using WeltaTra.Domain.Models;
 using System;
 using System.Linq;
 using System.Linq.Expressions;
@@ -9,7 +10,7 @@ namespace WeltaTra.Domain.Helpers
     {
         public static IQueryable<T> VerificaPermissao<T>(this IQueryable<T> source, IUsuarioSessao usuarioSessao, string codigo = "Id")
         {
-            if (!usuarioSessao.Master)
+            if (usuarioSessao.Master != TipoUsuario.Administrador)
             {
                 return source.Where(ExpressionBuilder.Igual<T>(codigo, usuarioSessao.Id));
             }
