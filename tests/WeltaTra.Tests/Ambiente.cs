@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -57,13 +58,15 @@ namespace WeltaTra.Tests
                     if (linha == "DATA")
                     {
                         await escritor.WriteLineAsync("354 dados");
-                        var mensagem = new StringBuilder();
+                        var linhas = new List<string>();
                         while ((linha = await leitor.ReadLineAsync()) != ".")
                         {
-                            mensagem.AppendLine(linha);
+                            linhas.Add(linha);
                         }
 
-                        Emails.Enqueue(mensagem.ToString());
+                        var corpo = string.Concat(linhas.SkipWhile(q => q != "").Skip(1));
+                        var base64 = linhas.Contains("Content-Transfer-Encoding: base64");
+                        Emails.Enqueue(string.Join("\n", linhas) + (base64 ? "\n" + Encoding.UTF8.GetString(Convert.FromBase64String(corpo)) : ""));
                     }
 
                     await escritor.WriteLineAsync("250 ok");
