@@ -29,11 +29,7 @@ namespace WeltaTra.Stubs
             var comando = new NpgsqlCommand(Reescrever(comandoSql.CommandText));
             foreach (DbParameter parametro in comandoSql.Parameters)
             {
-                comando.Parameters.Add(new NpgsqlParameter(parametro.ParameterName, parametro.Value)
-                {
-                    DbType = parametro.DbType,
-                    Direction = parametro.Direction
-                });
+                comando.Parameters.Add(new NpgsqlParameter(parametro.ParameterName, parametro.Value) { DbType = parametro.DbType });
             }
 
             return new DefinicaoNpgsql(comando);
@@ -49,7 +45,7 @@ namespace WeltaTra.Stubs
             return SqlProviderServices.Instance.GetProviderManifest(manifestToken);
         }
 
-        public static string Reescrever(string sql)
+        private static string Reescrever(string sql)
         {
             sql = Regex.Replace(sql, @"\[([^\]]*)\]", "\"$1\"");
             sql = Regex.Replace(sql, @"cast\(1 as bit\)", "TRUE");
@@ -57,16 +53,6 @@ namespace WeltaTra.Stubs
             sql = Regex.Replace(sql, @"^INSERT ", "INSERT INTO ");
             sql = Regex.Replace(sql, @"^DELETE ", "DELETE FROM ");
             sql = Regex.Replace(sql, @"\s+SELECT (\S+)\s+FROM \S+\s+WHERE @@ROWCOUNT > 0 AND \S+ = scope_identity\(\)\s*$", " RETURNING $1");
-            sql = sql.Replace("CROSS APPLY", "CROSS JOIN LATERAL");
-
-            Match aplicacao;
-            while ((aplicacao = Regex.Match(sql, @"OUTER APPLY\s*\(")).Success)
-            {
-                var fim = FimDoEscopo(sql, aplicacao.Index + aplicacao.Length);
-                var apelido = Regex.Match(sql.Substring(fim + 1), @"^\s*AS ""[^""]+""");
-                sql = sql.Substring(0, aplicacao.Index) + "LEFT JOIN LATERAL (" + sql.Substring(aplicacao.Index + aplicacao.Length, fim - aplicacao.Index - aplicacao.Length + 1)
-                      + apelido.Value + " ON TRUE" + sql.Substring(fim + 1 + apelido.Length);
-            }
 
             Match topo;
             while ((topo = Regex.Match(sql, @"SELECT TOP \(([^)]+)\) ")).Success)
@@ -100,11 +86,7 @@ namespace WeltaTra.Stubs
             var profundidade = 0;
             for (var i = inicio; i < sql.Length; i++)
             {
-                if (sql[i] == '\'')
-                {
-                    i = sql.IndexOf('\'', i + 1);
-                }
-                else if (sql[i] == '(')
+                if (sql[i] == '(')
                 {
                     profundidade++;
                 }
