@@ -1,4 +1,3 @@
-
 namespace WeltaTra.Domain.Helpers
 {
     public class Settings
