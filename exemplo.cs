@@ -39,8 +39,8 @@ using (var escopo = config.DependencyResolver.BeginScope())
             case "alarme":
                 // a Pulseira como POST /Pulseiras a devolve: um objeto simples, não um proxy do EF
                 var imei = args[1];
-                var pulseira = (Servico<IWeltaTraContext>().Pulseiras.AsNoTracking().FirstOrDefault(q => !q.Excluido && q.Imei == imei)
-                                ?? throw new Exception($"Pulseira não encontrada com o IMEI: {imei}")).Map().To<PulseiraDto>().Map().To<Pulseira>();
+                var pulseira = Servico<IWeltaTraContext>().Pulseiras.AsNoTracking().FirstOrDefault(q => !q.Excluido && q.Imei == imei)
+                                   ?.Map().To<PulseiraDto>().Map().To<Pulseira>() ?? new Pulseira { Imei = imei };
                 await Servico<ISalvadorDeAlarme>().SalvarAsync(new Alarme { TipoDeAlarme = Enum.Parse<TipoDeAlarme>(args[2], true) },
                                                                pulseira, new Localizacao { Latitude = args[3], Longitude = args[4] });
                 Console.WriteLine("Alarme salvo");
