@@ -71,11 +71,12 @@ namespace WeltaTra.Tests
         }
 
         [Fact]
-        public async Task EmpresaSalvaComSeusClientesQueEntramComSuaSenha()
+        public async Task EmpresaSalvaComSeusClientesQueEntramComSuaSenhaOuSemSenha()
         {
             var email = Unico() + "@teste.com";
             var empresa = new Empresa { Nome = "Empresa", Email = Unico() + "@empresa.com" };
             empresa.Clientes.Add(new Cliente { Nome = "Da empresa", Email = email, Senha = "senha2", DataDeNascimento = new DateTime(1970, 1, 1) });
+            empresa.Clientes.Add(new Cliente { Nome = "Sem senha", Email = Unico() + "@teste.com", DataDeNascimento = new DateTime(1970, 1, 1) });
 
             Resolver<ISalvadorDeEmpresa>().Salvar(empresa);
             var perfil = await Enviar(HttpMethod.Get, "Clientes", login: email + ":senha2");
@@ -84,12 +85,12 @@ namespace WeltaTra.Tests
             using (var context = new WeltaTraContext())
             {
                 Assert.Equal(empresa.Id, context.Clientes.Single(q => q.Email == email).Empresa_Id);
-                Assert.Equal(email, context.Empresas.Single(q => q.Id == empresa.Id).Clientes.Single().Email);
+                Assert.Equal(2, context.Empresas.Single(q => q.Id == empresa.Id).Clientes.Count);
             }
         }
 
         [Fact]
-        public async Task RecuperacaoMandaCodigoDepoisNovaSenhaComQueOClienteEntra()
+        public async Task RecuperacaoMandaCodigoDeUmSoUsoDepoisNovaSenhaComQueOClienteEntra()
         {
             var login = await NovoCliente();
             var email = login.Split(':')[0];
@@ -98,9 +99,11 @@ namespace WeltaTra.Tests
             var codigo = Regex.Match(Recebido(Emails, "To: " + email, "http://app/recuperar?codigo="), @"codigo=(\S+)").Groups[1].Value;
             Resolver<IControladorDeRecuperacaoDeConta>().GerarNovaSenha(codigo);
             var senha = Regex.Match(Recebido(Emails, "To: " + email, "nova senha é"), @"nova senha é: (\S+)").Groups[1].Value;
+            var deNovo = Assert.Throws<Exception>(() => Resolver<IControladorDeRecuperacaoDeConta>().GerarNovaSenha(codigo));
 
             Assert.Equal(HttpStatusCode.OK, (await Enviar(HttpMethod.Get, "Clientes", login: email + ":" + senha)).Status);
             Assert.Equal(HttpStatusCode.Unauthorized, (await Enviar(HttpMethod.Get, "Clientes", login: login)).Status);
+            Assert.Equal("Código de segurança inválido", deNovo.Message);
         }
 
         [Fact]

@@ -120,6 +120,25 @@ namespace WeltaTra.Tests
         }
 
         [Fact]
+        public void SenhasPronunciaveisVariamEUsamTodasAsLetras()
+        {
+            var senhas = string.Concat(Enumerable.Range(0, 200).Select(q => " " + SenhaHelper.GerarSenhaPronunciavel(6)));
+
+            Assert.Matches(" [aeiou]", senhas);
+            Assert.Contains("z", senhas);
+            Assert.Contains("u", senhas);
+        }
+
+        [Fact]
+        public void ContainsTextFiltraPeloTexto()
+        {
+            var clientes = new[] { new Cliente { Nome = "Ana Maria" }, new Cliente { Nome = "Bia" } }.AsQueryable();
+
+            Assert.Equal("Ana Maria", clientes.ContainsText(q => q.Nome, "Maria").Single().Nome);
+            Assert.Equal(2, clientes.ContainsText(q => q.Nome, "").Count());
+        }
+
+        [Fact]
         public void ChaveCriptografadaVoltaSoComAMesmaChave()
         {
             var chave = Converter.Encrypt("42", Settings.CHAVE);

@@ -36,6 +36,11 @@ namespace WeltaTra.Domain.Seguranca
         {
             var idUsuario = _geradorDeCodigoDeSeguranca.Recuperar(codigo);
             var usuario = _context.Usuarios.Find(idUsuario);
+            if (usuario == null)
+            {
+                throw new Exception("Código de segurança inválido");
+            }
+
             var novaSenha = SenhaHelper.GerarSenhaPronunciavel(6);
             usuario.Senha = PasswordHelper.Encrypt(novaSenha);
             _context.SaveChanges();

@@ -26,7 +26,9 @@ namespace WeltaTra.Domain.Seguranca
             codigo = codigo.Replace(' ', '+');
             if (Codigos.ContainsKey(codigo))
             {
-                return Codigos[codigo];
+                var id = Codigos[codigo];
+                Codigos.Remove(codigo);
+                return id;
             }
 
             return 0;

@@ -64,7 +64,7 @@ namespace WeltaTra.Domain.Empresas
             foreach (var cliente in _clientes)
             {
                 var clienteBanco = _context.Clientes.AsNoTracking().FirstOrDefault(q => q.Id == cliente.Id);
-                cliente.Senha = !string.IsNullOrEmpty(cliente.Senha) ? PasswordHelper.Encrypt(cliente.Senha) : clienteBanco.Senha;
+                cliente.Senha = !string.IsNullOrEmpty(cliente.Senha) ? PasswordHelper.Encrypt(cliente.Senha) : clienteBanco?.Senha;
                 cliente.Empresa_Id = empresa.Id;
                 _context.Clientes.AddOrUpdate(cliente);
             }

@@ -24,7 +24,10 @@ namespace WeltaTra.Domain.Helpers
             if (string.IsNullOrEmpty(text)) { return source; }
             var propertyName = ((MemberExpression)selector.Body).Member.Name;
 
-            return source.Where(ExpressionBuilder.Igual<T>(propertyName, 1));
+            var parameter = Expression.Parameter(typeof(T), "type");
+            var contains = Expression.Call(Expression.Property(parameter, propertyName), typeof(string).GetMethod("Contains", new[] { typeof(string) }), Expression.Constant(text));
+
+            return source.Where(Expression.Lambda<Func<T, bool>>(contains, parameter));
         }
 
         public static int? checkNull(this string value)

@@ -18,7 +18,7 @@ namespace WeltaTra.Domain.Helpers
                 Gerador.GetBytes(bytes);
             }
             var valor = BitConverter.ToUInt32(bytes, 0);
-            return minimo + (int)(valor % (uint)(maximo - minimo));
+            return minimo + (int)(valor % (uint)(maximo - minimo + 1));
         }
 
         public static string GerarSenhaNumerica(int tamanho)
