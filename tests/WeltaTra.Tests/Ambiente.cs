@@ -13,7 +13,9 @@ using System.Threading.Tasks;
 using System.Web.Http;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using WeltaTra.Context;
 using WeltaTra.Domain.Comandos;
+using WeltaTra.Domain.Models;
 using WeltaTra.WebApi;
 using Xunit;
 
@@ -168,6 +170,20 @@ namespace WeltaTra.Tests
             if (playerId != null)
             {
                 await Enviar(HttpMethod.Put, "Clientes/UpdatePlayerId", new { PlayerId = playerId }, login);
+            }
+
+            return login;
+        }
+
+        // Registers a client and makes it an administrator (Master) in the database.
+        public static async Task<string> NovoAdministrador()
+        {
+            var login = await NovoCliente();
+            var email = login.Split(':')[0];
+            using (var context = new WeltaTraContext())
+            {
+                context.Usuarios.Single(q => q.Email == email).Master = TipoUsuario.Administrador;
+                context.SaveChanges();
             }
 
             return login;

@@ -18,11 +18,14 @@ namespace WeltaTra.Tests
             Assert.Equal(HttpStatusCode.OK, (await Enviar(HttpMethod.Post, "Clientes", cliente)).Status);
             var repetido = await Enviar(HttpMethod.Post, "Clientes", cliente);
             var perfil = await Enviar(HttpMethod.Get, "Clientes", login: email + ":segredo");
+            var sobreOutro = await Enviar(HttpMethod.Post, "Clientes", new { Id = (int)perfil.Corpo["Id"], Nome = "Eva", Email = Unico() + "@teste.com", Senha = "outra" });
 
             Assert.Equal(HttpStatusCode.BadRequest, repetido.Status);
             Assert.Equal("O e-mail informado não está disponível", (string)repetido.Corpo["Message"]);
             Assert.Equal(email, (string)perfil.Corpo["Email"]);
-            Assert.NotEqual("segredo", (string)perfil.Corpo["Senha"]);
+            Assert.Null(perfil.Corpo["Senha"]);
+            Assert.Equal(HttpStatusCode.BadRequest, sobreOutro.Status);
+            Assert.Equal(HttpStatusCode.OK, (await Enviar(HttpMethod.Get, "Clientes", login: email + ":segredo")).Status);
         }
 
         [Fact]
@@ -45,15 +48,23 @@ namespace WeltaTra.Tests
         }
 
         [Fact]
-        public async Task TesteDeNotificacaoVaiAUmPlayerOuATodos()
+        public async Task TesteDeNotificacaoVaiAoProprioPlayerOuATodosSoPeloAdministrador()
         {
             var mensagem = Unico();
+            var login = await NovoCliente(mensagem);
 
-            await Enviar(HttpMethod.Post, "Clientes/TestarNotificacao", new { Mensagem = mensagem, PlayerId = "player-1" });
-            await Enviar(HttpMethod.Post, "Clientes/TestarNotificacao", new { Mensagem = mensagem + "todos" });
+            await Enviar(HttpMethod.Post, "Clientes/TestarNotificacao", new { Mensagem = mensagem, PlayerId = mensagem }, login);
+            var anonimo = await Enviar(HttpMethod.Post, "Clientes/TestarNotificacao", new { Mensagem = mensagem + "anonimo", PlayerId = mensagem });
+            var aOutro = await Enviar(HttpMethod.Post, "Clientes/TestarNotificacao", new { Mensagem = mensagem + "outro", PlayerId = "player-1" }, login);
+            var aTodos = await Enviar(HttpMethod.Post, "Clientes/TestarNotificacao", new { Mensagem = mensagem + "todos" }, login);
+            await Enviar(HttpMethod.Post, "Clientes/TestarNotificacao", new { Mensagem = mensagem + "admin" }, await NovoAdministrador());
 
-            Assert.NotNull(Recebido(OneSignal, mensagem, "\"include_player_ids\":[\"player-1\"]"));
-            Assert.NotNull(Recebido(OneSignal, mensagem + "todos", "included_segments"));
+            Assert.NotNull(Recebido(OneSignal, mensagem, $"\"include_player_ids\":[\"{mensagem}\"]"));
+            Assert.NotNull(Recebido(OneSignal, mensagem + "admin", "included_segments"));
+            Assert.Equal("É necessário estar logado", (string)anonimo.Corpo["Message"]);
+            Assert.Equal(HttpStatusCode.BadRequest, aOutro.Status);
+            Assert.Equal(HttpStatusCode.BadRequest, aTodos.Status);
+            Assert.DoesNotContain(OneSignal, q => q.Contains(mensagem + "anonimo") || q.Contains(mensagem + "outro") || q.Contains(mensagem + "todos"));
         }
     }
 }

@@ -30,8 +30,9 @@ namespace WeltaTra.Tests
             }
 
             var global = (await Enviar(HttpMethod.Get, $"Configuracoes/{idIdoso}", login: login)).Corpo;
-            await Enviar(HttpMethod.Post, "Configuracoes", new { IdIdoso = idIdoso, FrequenciaCardiacaMaxima = 100 }, login);
+            await Enviar(HttpMethod.Post, "Configuracoes", new { Id = (int)global["Id"], IdIdoso = idIdoso, FrequenciaCardiacaMaxima = 100 }, login);
             await Enviar(HttpMethod.Post, "Configuracoes", new { IdIdoso = idIdoso, FrequenciaCardiacaMaxima = 110 }, login);
+            var deOutro = await Enviar(HttpMethod.Post, "Configuracoes", new { IdIdoso = idIdoso, FrequenciaCardiacaMaxima = 1 }, await NovoCliente());
             var propria = (await Enviar(HttpMethod.Get, $"Configuracoes/{idIdoso}", login: login)).Corpo;
 
             Assert.Equal(HttpStatusCode.BadRequest, semIdoso.Status);
@@ -39,9 +40,11 @@ namespace WeltaTra.Tests
             Assert.Equal(130, (int)global["FrequenciaCardiacaMaxima"]);
             Assert.Equal(110, (int)propria["FrequenciaCardiacaMaxima"]);
             Assert.Equal(idIdoso, (int)propria["IdIdoso"]);
+            Assert.Equal(HttpStatusCode.BadRequest, deOutro.Status);
             using (var context = new WeltaTraContext())
             {
                 Assert.Equal(1, context.Configuracoes.Count(q => q.IdIdoso == idIdoso));
+                Assert.Equal(130, context.Configuracoes.Single(q => q.IdIdoso == null).FrequenciaCardiacaMaxima);
             }
         }
     }

@@ -42,11 +42,13 @@ namespace WeltaTra.Tests
             var pagina = (await Enviar(HttpMethod.Get, $"Monitoramentos?Imei={imei}&ItemsPerPage=2&CurrentPage=2", login: login)).Corpo;
             var futuro = (await Enviar(HttpMethod.Get, $"Monitoramentos?Imei={imei}&DataInicial=2999-01-01", login: login)).Corpo;
             var passado = (await Enviar(HttpMethod.Get, $"Monitoramentos?Imei={imei}&DataFinal=2000-01-01", login: login)).Corpo;
+            var deOutro = await Enviar(HttpMethod.Get, $"Monitoramentos?Imei={imei}&CurrentPage=1", login: await NovoCliente());
 
             Assert.Equal(63, (int)pagina["Result"].Single()["FrequenciaCardiaca"]);
             Assert.Equal(3, (int)pagina["Total"]);
             Assert.Equal(0, (int)futuro["Total"]);
             Assert.Equal(0, (int)passado["Total"]);
+            Assert.Equal(HttpStatusCode.BadRequest, deOutro.Status);
         }
 
         [Theory]
@@ -82,22 +84,26 @@ namespace WeltaTra.Tests
             }
 
             var pagina = (await Enviar(HttpMethod.Get, $"{lista}?Imei={imei}&ItemsPerPage=1&DataFinal=2999-01-01", login: login)).Corpo;
+            var deOutro = await Enviar(HttpMethod.Get, $"{lista}?Imei={imei}&CurrentPage=1", login: await NovoCliente());
 
             Assert.Equal("nova", (string)pagina["Result"].Single()[campo]);
             Assert.Equal(idIdoso, (int)pagina["Result"].Single()["IdIdoso"]);
             Assert.Equal(2, (int)pagina["Total"]);
+            Assert.Equal(HttpStatusCode.BadRequest, deOutro.Status);
         }
 
         [Fact]
-        public async Task ServerLogsSaoGravadosEListadosSoComLogin()
+        public async Task ServerLogsSaoGravadosEListadosSoAoAdministrador()
         {
             var texto = Unico();
 
             await Enviar(HttpMethod.Post, "ServerLogs", new { TextoLog = texto, DataHora = "2026-12-11T10:00:00" });
-            var todos = await Enviar(HttpMethod.Get, "ServerLogs/All", login: await NovoCliente());
+            var todos = await Enviar(HttpMethod.Get, "ServerLogs/All", login: await NovoAdministrador());
+            var cliente = await Enviar(HttpMethod.Get, "ServerLogs/All", login: await NovoCliente());
             var anonimo = await Enviar(HttpMethod.Get, "ServerLogs/All");
 
             Assert.Contains(todos.Corpo, q => (string)q["TextoLog"] == texto);
+            Assert.Equal(HttpStatusCode.BadRequest, cliente.Status);
             Assert.Equal(HttpStatusCode.Unauthorized, anonimo.Status);
         }
     }

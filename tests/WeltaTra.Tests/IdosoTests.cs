@@ -26,7 +26,7 @@ namespace WeltaTra.Tests
         }
 
         [Fact]
-        public async Task AtualizarTrocaAPulseiraMantemSemImeiERecusaIdDesconhecido()
+        public async Task AtualizarTrocaAPulseiraMantemSemImeiERecusaIdDesconhecidoOuDeOutroCliente()
         {
             var login = await NovoCliente();
             var (imeiAntigo, idIdoso) = await NovoIdosoComPulseira(login);
@@ -37,6 +37,7 @@ namespace WeltaTra.Tests
             var pulseiraMantida = (await Enviar(HttpMethod.Post, "Pulseiras", new { Imei = imeiAntigo })).Corpo;
             await Enviar(HttpMethod.Post, "Idosos", new { Id = idIdoso, Nome = "Renomeado", DataDeNascimento = "1940-01-01", Pulseira = new { Imei = imeiNovo } }, login);
             var antiga = (await Enviar(HttpMethod.Post, "Pulseiras", new { Imei = imeiAntigo })).Corpo;
+            var deOutro = await Enviar(HttpMethod.Post, "Idosos", new { Id = idIdoso, Nome = "De outro", DataDeNascimento = "1940-01-01" }, await NovoCliente());
             var idoso = (await Enviar(HttpMethod.Get, "Idosos/All", login: login)).Corpo.Single();
             var desconhecido = await Enviar(HttpMethod.Post, "Idosos", new { Id = int.MaxValue, Nome = "X" }, login);
 
@@ -46,6 +47,7 @@ namespace WeltaTra.Tests
             Assert.Equal("Renomeado", (string)idoso["Nome"]);
             Assert.Equal(imeiNovo, (string)idoso["Pulseira"]["Imei"]);
             Assert.Equal(HttpStatusCode.BadRequest, desconhecido.Status);
+            Assert.Equal(HttpStatusCode.BadRequest, deOutro.Status);
         }
     }
 }

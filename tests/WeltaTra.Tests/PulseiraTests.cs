@@ -24,18 +24,31 @@ namespace WeltaTra.Tests
         }
 
         [Fact]
-        public async Task ComandosChegamAoGatewayComImeiEValoresERecusamImeiDesconhecido()
+        public async Task ComandosChegamAoGatewayComImeiEValoresSoDaPulseiraDoCliente()
         {
             var login = await NovoCliente();
-            var imei = Unico();
-            await Enviar(HttpMethod.Post, "Pulseiras", new { Imei = imei });
+            var (imei, _) = await NovoIdosoComPulseira(login);
+            var outro = await NovoCliente();
 
             await Enviar(HttpMethod.Get, $"Pulseiras/SolicitarLocalizacaoAtual/{imei}", login: login);
             await Enviar(HttpMethod.Post, "Pulseiras/DefinirModoDeTrabalho", new { Imei = imei, ModoDeTrabalho = "EconomiaDeEnergia" }, login);
             await Enviar(HttpMethod.Post, "Pulseiras/DefinirIntervaloDeLeitura", new { Imei = imei, Tempo = 30 }, login);
-            await Enviar(HttpMethod.Post, "Pulseiras/DefinirConfiguracao", new { Imei = imei, Tempo = 5, ModoDeTrabalho = 3 });
-            await Enviar(HttpMethod.Post, $"Pulseiras/Resetar/{imei}");
-            var desconhecido = await Enviar(HttpMethod.Post, "Pulseiras/Resetar/000");
+            await Enviar(HttpMethod.Post, "Pulseiras/DefinirConfiguracao", new { Imei = imei, Tempo = 5, ModoDeTrabalho = 3 }, login);
+            await Enviar(HttpMethod.Post, $"Pulseiras/Resetar/{imei}", login: login);
+            var desconhecido = await Enviar(HttpMethod.Post, "Pulseiras/Resetar/000", login: login);
+            var deOutro = new[]
+            {
+                await Enviar(HttpMethod.Get, $"Pulseiras/SolicitarLocalizacaoAtual/{imei}", login: outro),
+                await Enviar(HttpMethod.Post, "Pulseiras/DefinirModoDeTrabalho", new { Imei = imei }, outro),
+                await Enviar(HttpMethod.Post, "Pulseiras/DefinirIntervaloDeLeitura", new { Imei = imei }, outro),
+                await Enviar(HttpMethod.Post, "Pulseiras/DefinirConfiguracao", new { Imei = imei }, outro),
+                await Enviar(HttpMethod.Post, $"Pulseiras/Resetar/{imei}", login: outro)
+            };
+            var anonimos = new[]
+            {
+                await Enviar(HttpMethod.Post, "Pulseiras/DefinirConfiguracao", new { Imei = imei }),
+                await Enviar(HttpMethod.Post, $"Pulseiras/Resetar/{imei}")
+            };
 
             Assert.NotNull(Recebido(Gateway, $"#LOCALIZACAO_ATUAL,IMEI:{imei}#"));
             Assert.NotNull(Recebido(Gateway, $"#MODO_DE_TRABALHO,IMEI:{imei},MODO:2#"));
@@ -45,14 +58,20 @@ namespace WeltaTra.Tests
             Assert.NotNull(Recebido(Gateway, $"#RESETAR,IMEI:{imei}#"));
             Assert.Equal(HttpStatusCode.BadRequest, desconhecido.Status);
             Assert.Equal("Pulseira não encontrada com o IMEI: 000", (string)desconhecido.Corpo["Message"]);
+            Assert.All(deOutro, q => Assert.Equal($"Pulseira não encontrada com o IMEI: {imei}", (string)q.Corpo["Message"]));
+            Assert.All(anonimos, q => Assert.Equal(HttpStatusCode.Unauthorized, q.Status));
         }
 
         [Fact]
-        public async Task ComandoRepassadoDeixaLogAteOFim()
+        public async Task ComandoRepassadoDeixaLogAteOFimSoParaAPulseiraDoCliente()
         {
-            var comando = "IWBP33," + Unico() + ",080835,1#";
+            var login = await NovoCliente();
+            var (imei, _) = await NovoIdosoComPulseira(login);
+            var comando = "IWBP33," + imei + ",080835,1#";
 
-            var envio = (await Enviar(HttpMethod.Post, "Comandos/EnviarComando", new { Comando = comando })).Corpo;
+            var anonimo = await Enviar(HttpMethod.Post, "Comandos/EnviarComando", new { Comando = comando });
+            var deOutro = await Enviar(HttpMethod.Post, "Comandos/EnviarComando", new { Comando = comando }, await NovoCliente());
+            var envio = (await Enviar(HttpMethod.Post, "Comandos/EnviarComando", new { Comando = comando }, login)).Corpo;
             Assert.NotNull(Recebido(Gateway, comando));
             var log = await EsperarLog((string)envio["ipPort"]);
             var fim = (await Enviar(HttpMethod.Post, "Comandos/GetLog", new { IpPort = (string)envio["ipPort"] })).Corpo;
@@ -60,6 +79,8 @@ namespace WeltaTra.Tests
             Assert.Equal("Sucesso", (string)envio["Status"]);
             Assert.Equal(string.Join("\n", ComandoEnvioMensagem.MSG_SERVIDOR_CONECTADO, ComandoEnvioMensagem.MSG_RETORNO_SMARTWATCH, ComandoEnvioMensagem.MSG_SERVIDOR_DESCONECTADO), log);
             Assert.Equal(ComandoEnvioMensagem.MSG_FIM_LOG, (string)fim["Message"]);
+            Assert.Equal(HttpStatusCode.Unauthorized, anonimo.Status);
+            Assert.Equal(HttpStatusCode.BadRequest, deOutro.Status);
         }
 
         private static async Task<string> EsperarLog(string ipPort)

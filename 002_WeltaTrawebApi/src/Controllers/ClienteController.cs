@@ -46,7 +46,6 @@ namespace WeltaTra.WebApi.Controllers
                 cliente.Id,
                 cliente.Nome,
                 cliente.Email,
-                cliente.Senha,
                 cliente.DataDeNascimento,
                 cliente.PlayerId
             };
@@ -57,6 +56,11 @@ namespace WeltaTra.WebApi.Controllers
         [AllowAnonymous, Route, HttpPost]
         public async Task<IHttpActionResult> Save([FromBody] ClienteCreateDto viewModel)
         {
+            if (viewModel.Id != 0 && viewModel.Id != this.Cliente()?.Id)
+            {
+                return BadRequest("Só é possível alterar o próprio cadastro");
+            }
+
             var emailInvalido = !_context.Usuarios.AsNoTracking().Where(q => !q.Excluido).Any(q => q.Email == viewModel.Email && q.Id != viewModel.Id);
             if (!emailInvalido)
             {
@@ -83,6 +87,10 @@ namespace WeltaTra.WebApi.Controllers
 
             var cliente = viewModel.Map().To<Cliente>();
             var clienteEncontrado = await _context.Clientes.AsNoTracking().FirstOrDefaultAsync(q => q.Id == clienteLogado.Id);
+            if (clienteEncontrado is null)
+            {
+                return BadRequest("Não foi encontrado cliente com o ID fornecido");
+            }
 
             cliente.Id = clienteEncontrado.Id;
             cliente.Senha = clienteEncontrado.Senha;
@@ -105,6 +113,11 @@ namespace WeltaTra.WebApi.Controllers
             }
 
             var clienteEncontrado = await _context.Clientes.FirstOrDefaultAsync(q => q.Id == clienteLogado.Id);
+            if (clienteEncontrado is null)
+            {
+                return BadRequest("Não foi encontrado cliente com o ID fornecido");
+            }
+
             clienteEncontrado.PlayerId = clienteOneSignal.PlayerId;
 
             await _context.SaveChangesAsync();
@@ -112,9 +125,21 @@ namespace WeltaTra.WebApi.Controllers
             return Ok("Cliente atualizado com sucesso");
         }
 
-        [AllowAnonymous, Route("TestarNotificacao"), HttpPost]
+        [Route("TestarNotificacao"), HttpPost]
         public IHttpActionResult TestarNotificacao([FromBody] OneSignalDto viewModel)
         {
+            var clienteLogado = this.Cliente();
+            if (clienteLogado == null)
+            {
+                return BadRequest("É necessário estar logado");
+            }
+
+            var cliente = _context.Clientes.AsNoTracking().FirstOrDefault(q => q.Id == clienteLogado.Id);
+            if (cliente?.Master != TipoUsuario.Administrador && (string.IsNullOrWhiteSpace(viewModel.PlayerId) || viewModel.PlayerId != cliente?.PlayerId))
+            {
+                return BadRequest("Só é possível testar a notificação no próprio aparelho");
+            }
+
             if (string.IsNullOrWhiteSpace(viewModel.PlayerId))
             {
                 _gerenciadorOneSignal.Testar(viewModel.Mensagem, null);

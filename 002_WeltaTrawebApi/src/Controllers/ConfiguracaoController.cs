@@ -38,10 +38,25 @@ namespace WeltaTra.WebApi.Controllers
                 return BadRequest("É necessário informar o IdIdoso");
             }
 
+            var clienteLogado = Cliente();
+            if (clienteLogado == null)
+            {
+                return BadRequest("É necessário estar logado");
+            }
+
+            if (!await _context.Idosos.AnyAsync(q => q.Id == viewModel.IdIdoso && q.IdCliente == clienteLogado.Id))
+            {
+                return BadRequest("Não foi encontrado idoso com o Id fornecido");
+            }
+
             var configuracaoAtualmente = await _context.Configuracoes.AsNoTracking().FirstOrDefaultAsync(q => q.IdIdoso == viewModel.IdIdoso);
             if (configuracaoAtualmente != null)
             {
                 viewModel.Id = configuracaoAtualmente.Id;
+            }
+            else
+            {
+                viewModel.Id = 0;
             }
 
             var configuracao = viewModel.Map().To<Configuracao>();

@@ -56,6 +56,10 @@ namespace WeltaTra.WebApi.Controllers
             }
 
             var cliente = await _context.Clientes.AsNoTracking().FirstOrDefaultAsync(q => q.Id == clienteLogado.Id);
+            if (cliente is null)
+            {
+                return BadRequest("Não foi encontrado cliente com o ID fornecido");
+            }
 
             var idoso = viewModel.Map().To<Idoso>();
             idoso.IdCliente = cliente.Id;
@@ -66,7 +70,7 @@ namespace WeltaTra.WebApi.Controllers
             }
             else
             {
-                var idosoEncontrado = await _context.Idosos.AsNoTracking().FirstOrDefaultAsync(q => q.Id == viewModel.Id);
+                var idosoEncontrado = await _context.Idosos.AsNoTracking().FirstOrDefaultAsync(q => q.Id == viewModel.Id && q.IdCliente == cliente.Id);
                 if (idosoEncontrado is null)	
                 {
                     return BadRequest("Não foi encontrado idoso com o Id fornecido");

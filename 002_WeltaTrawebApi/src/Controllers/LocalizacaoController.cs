@@ -48,7 +48,8 @@ namespace WeltaTra.WebApi.Controllers
                 return BadRequest("O tamanho da página deve ser maior que 0");
             }
 
-            var pulseira = _context.Pulseiras.AsNoTracking().FirstOrDefault(q => q.Imei == filter.Imei);
+            var idCliente = Cliente().Id;
+            var pulseira = _context.Pulseiras.AsNoTracking().FirstOrDefault(q => q.Imei == filter.Imei && q.Idoso.IdCliente == idCliente);
             if (pulseira is null)
             {
                 return BadRequest("Pulseira não encontrada com o IMEI: " + filter.Imei);

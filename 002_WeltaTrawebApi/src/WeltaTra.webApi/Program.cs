@@ -28,7 +28,7 @@ namespace WeltaTra.WebApi
             while (true)
             {
                 var contexto = ouvinte.GetContext();
-                _ = Atender(servidor, contexto);
+                _ = Atender(servidor, contexto).ContinueWith(q => contexto.Response.Abort(), TaskContinuationOptions.OnlyOnFaulted);
             }
         }
 

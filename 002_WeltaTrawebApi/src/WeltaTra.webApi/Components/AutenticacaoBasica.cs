@@ -21,7 +21,16 @@ namespace WeltaTra.WebApi.Components
             var autorizacao = request.Headers.Authorization;
             if (autorizacao?.Scheme == "Basic")
             {
-                var credenciais = Encoding.UTF8.GetString(Convert.FromBase64String(autorizacao.Parameter ?? "")).Split(new[] { ':' }, 2);
+                string[] credenciais;
+                try
+                {
+                    credenciais = Encoding.UTF8.GetString(Convert.FromBase64String(autorizacao.Parameter ?? "")).Split(new[] { ':' }, 2);
+                }
+                catch (FormatException)
+                {
+                    return request.CreateResponse(HttpStatusCode.Unauthorized);
+                }
+
                 var senha = PasswordHelper.Encrypt(credenciais.Last());
                 var context = (IWeltaTraContext)request.GetDependencyScope().GetService(typeof(IWeltaTraContext));
                 var email = credenciais[0];

@@ -1,10 +1,12 @@
 using WeltaTra.Domain.Comandos;
+using WeltaTra.Domain.Context;
 using WeltaTra.Domain.Dto;
 using WeltaTra.Domain.Helpers;
 using WeltaTra.WebApi.Models;
 using IronBug.Helpers;
 using System;
 using System.Configuration;
+using System.Linq;
 using System.Text;
 using System.Web.Http;
 using SuperSimpleTcp;
@@ -15,21 +17,30 @@ namespace WeltaTra.WebApi.Controllers
     [RoutePrefix("Comandos")]
     public class ComandoController : BaseController
     {
+        private readonly IWeltaTraContext _context;
         private readonly string _ipServidor = ConfigurationManager.AppSettings["IpServidor"];
         private readonly int _portaServidor = IntHelper.ToInt(ConfigurationManager.AppSettings["PortaServidor2"], 0);
 
-        public ComandoController()
+        public ComandoController(IWeltaTraContext context)
         {
+            _context = context;
         }
 
-        [AllowAnonymous]
         [HttpPost]
         [Route("~/Comandos/EnviarComando")]
         public IHttpActionResult EnviarComando([FromBody] EnviarComandoDto dto)
         {
+            var idCliente = Cliente().Id;
+            var imei = (dto.Comando ?? "").Split(',').ElementAtOrDefault(1);
+            if (!_context.Pulseiras.Any(q => !q.Excluido && q.Imei == imei && q.Idoso.IdCliente == idCliente))
+            {
+                return BadRequest($"Pulseira não encontrada com o IMEI: {imei}");
+            }
+
+            SimpleTcpClient client = null;
             try
             {
-                var client = new SimpleTcpClient($"{_ipServidor}:{_portaServidor}");
+                client = new SimpleTcpClient($"{_ipServidor}:{_portaServidor}");
                 client.Events.Connected += Events_Connected;
                 client.Events.DataReceived += Events_DataReceived;
                 client.Events.Disconnected += Events_Disconnected;
@@ -54,6 +65,11 @@ namespace WeltaTra.WebApi.Controllers
             }
             catch(Exception ex)
             {
+                if (client != null && client.IsConnected)
+                {
+                    client.Disconnect();
+                }
+
                 return Ok(new
                 {
                     Status = "Erro",

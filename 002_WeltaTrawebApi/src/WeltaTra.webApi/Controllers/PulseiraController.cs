@@ -67,7 +67,8 @@ namespace WeltaTra.WebApi.Controllers
         [HttpGet, Route("~/Pulseiras/SolicitarLocalizacaoAtual/{imei}")]
         public IHttpActionResult SolicitarLocalizacaoAtual(string imei)
         {
-            var pulseira = _context.Pulseiras.AsNoTracking().FirstOrDefault(q => !q.Excluido && (q.Imei == imei));
+            var idCliente = Cliente().Id;
+            var pulseira = _context.Pulseiras.AsNoTracking().FirstOrDefault(q => !q.Excluido && (q.Imei == imei) && q.Idoso.IdCliente == idCliente);
 
             if (pulseira == null)
                 return BadRequest($"Pulseira não encontrada com o IMEI: {imei}");
@@ -83,7 +84,8 @@ namespace WeltaTra.WebApi.Controllers
         [HttpPost, Route("~/Pulseiras/DefinirModoDeTrabalho")]
         public IHttpActionResult DefinirModoDeTrabalho([FromBody] ModoDeTrabalhoViewModel viewModel)
         {
-            var pulseira = _context.Pulseiras.AsNoTracking().FirstOrDefault(q => !q.Excluido && (q.Imei == viewModel.Imei));
+            var idCliente = Cliente().Id;
+            var pulseira = _context.Pulseiras.AsNoTracking().FirstOrDefault(q => !q.Excluido && (q.Imei == viewModel.Imei) && q.Idoso.IdCliente == idCliente);
 
             if (pulseira == null)
                 return BadRequest($"Pulseira não encontrada com o IMEI: {viewModel.Imei}");
@@ -99,7 +101,8 @@ namespace WeltaTra.WebApi.Controllers
         [HttpPost, Route("~/Pulseiras/DefinirIntervaloDeLeitura")]
         public IHttpActionResult DefinirIntervaloDeLeitura([FromBody] IntervaloDeLeituraViewModel viewModel)
         {
-            var pulseira = _context.Pulseiras.AsNoTracking().FirstOrDefault(q => !q.Excluido && (q.Imei == viewModel.Imei));
+            var idCliente = Cliente().Id;
+            var pulseira = _context.Pulseiras.AsNoTracking().FirstOrDefault(q => !q.Excluido && (q.Imei == viewModel.Imei) && q.Idoso.IdCliente == idCliente);
 
             if (pulseira == null)
                 return BadRequest($"Pulseira não encontrada com o IMEI: {viewModel.Imei}");
@@ -112,10 +115,11 @@ namespace WeltaTra.WebApi.Controllers
             return Ok("Mensagem enviada ao smartwatch");
         }
 
-        [AllowAnonymous, HttpPost, Route("~/Pulseiras/DefinirConfiguracao")]
+        [HttpPost, Route("~/Pulseiras/DefinirConfiguracao")]
         public IHttpActionResult DefinirConfiguracao([FromBody] ConfiguracaoDaPulseiraViewModel viewModel)
         {
-            var pulseira = _context.Pulseiras.AsNoTracking().FirstOrDefault(q => !q.Excluido && (q.Imei == viewModel.Imei));
+            var idCliente = Cliente().Id;
+            var pulseira = _context.Pulseiras.AsNoTracking().FirstOrDefault(q => !q.Excluido && (q.Imei == viewModel.Imei) && q.Idoso.IdCliente == idCliente);
 
             if (pulseira == null)
                 return BadRequest($"Pulseira não encontrada com o IMEI: {viewModel.Imei}");
@@ -131,10 +135,11 @@ namespace WeltaTra.WebApi.Controllers
             return Ok("Mensagem enviada ao smartwatch");
         }
 
-        [AllowAnonymous, HttpPost, Route("~/Pulseiras/Resetar/{imei}")]
+        [HttpPost, Route("~/Pulseiras/Resetar/{imei}")]
         public IHttpActionResult Resetar(string imei)
         {
-            var pulseira = _context.Pulseiras.AsNoTracking().FirstOrDefault(q => !q.Excluido && (q.Imei == imei));
+            var idCliente = Cliente().Id;
+            var pulseira = _context.Pulseiras.AsNoTracking().FirstOrDefault(q => !q.Excluido && (q.Imei == imei) && q.Idoso.IdCliente == idCliente);
 
             if (pulseira == null)
                 return BadRequest($"Pulseira não encontrada com o IMEI: {imei}");

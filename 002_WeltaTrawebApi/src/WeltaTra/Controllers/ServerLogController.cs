@@ -39,6 +39,11 @@ namespace WeltaTra.WebApi.Controllers
                 return BadRequest("Não foi encontrado cliente com o ID fornecido");
             }
 
+            if (cliente.Master != TipoUsuario.Administrador)
+            {
+                return BadRequest("Somente o administrador pode ver os logs do servidor");
+            }
+
             var serverLogs = await _context.ServerLogs.AsNoTracking().Where(q => q.Id > 0).ToListAsync();
 
             var serverLogsDto = serverLogs.Map<List<ServerLog>>().To<IOrderedEnumerable<ServerLogDto>>();
