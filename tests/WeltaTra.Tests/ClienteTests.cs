@@ -29,9 +29,9 @@ namespace WeltaTra.Tests
         }
 
         [Fact]
-        public async Task PerfilPedeLoginRecusaSenhaErradaEAtualizaDadosEPlayerId()
+        public async Task PerfilPedeLoginRecusaSenhaErradaEAtualizaDadosEPlayerIdSemPerderOTipo()
         {
-            var login = await NovoCliente();
+            var login = await NovoAdministrador();
 
             var anonimo = await Enviar(HttpMethod.Get, "Clientes");
             var senhaErrada = await Enviar(HttpMethod.Get, "Clientes", login: login + "x");
@@ -45,6 +45,7 @@ namespace WeltaTra.Tests
             Assert.Equal(login.Split(':')[0], (string)perfil["Email"]);
             Assert.Equal(new DateTime(1980, 2, 3), (DateTime)perfil["DataDeNascimento"]);
             Assert.Equal("player-9", (string)perfil["PlayerId"]);
+            Assert.Equal(HttpStatusCode.OK, (await Enviar(HttpMethod.Get, "ServerLogs/All", login: login)).Status);
         }
 
         [Fact]

@@ -96,6 +96,8 @@ namespace WeltaTra.WebApi.Controllers
             cliente.Senha = clienteEncontrado.Senha;
             cliente.PlayerId = clienteEncontrado.PlayerId;
             cliente.Email = clienteEncontrado.Email;
+            cliente.Master = clienteEncontrado.Master;
+            cliente.Empresa_Id = clienteEncontrado.Empresa_Id;
 
             _context.Clientes.AddOrUpdate(cliente);
             await _context.SaveChangesAsync();
