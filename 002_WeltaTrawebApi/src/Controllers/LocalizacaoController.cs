@@ -48,8 +48,7 @@ namespace WeltaTra.WebApi.Controllers
                 return BadRequest("O tamanho da página deve ser maior que 0");
             }
 
-            var idCliente = Cliente().Id;
-            var pulseira = _context.Pulseiras.AsNoTracking().FirstOrDefault(q => q.Imei == filter.Imei && q.Idoso.IdCliente == idCliente);
+            var pulseira = PulseirasDoCliente(_context).FirstOrDefault(q => q.Imei == filter.Imei);
             if (pulseira is null)
             {
                 return BadRequest("Pulseira não encontrada com o IMEI: " + filter.Imei);

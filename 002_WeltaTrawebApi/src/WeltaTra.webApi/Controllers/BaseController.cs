@@ -1,8 +1,10 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Security.Claims;
 using System.Web.Http;
 using IronBug.Mappers;
 using IronBug.Pagination;
+using WeltaTra.Domain.Context;
 using WeltaTra.Domain.Dto;
 using WeltaTra.Domain.Models;
 using WeltaTra.WebApi.Components;
@@ -26,6 +28,13 @@ namespace WeltaTra.WebApi.Controllers
                 Email = identidade.FindFirst(CustomClaimType.Email)?.Value,
                 Nome = identidade.FindFirst(CustomClaimType.Nome)?.Value
             };
+        }
+
+        // The watches of the logged-in client's elderly: the only ones a client may command or read.
+        protected IQueryable<Pulseira> PulseirasDoCliente(IWeltaTraContext context)
+        {
+            var idCliente = Cliente().Id;
+            return context.Pulseiras.AsNoTracking().Where(q => q.Idoso.IdCliente == idCliente);
         }
 
         protected IHttpActionResult Map<TDto>(object objeto)

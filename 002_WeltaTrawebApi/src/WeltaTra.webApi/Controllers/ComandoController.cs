@@ -30,9 +30,8 @@ namespace WeltaTra.WebApi.Controllers
         [Route("~/Comandos/EnviarComando")]
         public IHttpActionResult EnviarComando([FromBody] EnviarComandoDto dto)
         {
-            var idCliente = Cliente().Id;
             var imei = (dto.Comando ?? "").Split(',').ElementAtOrDefault(1);
-            if (!_context.Pulseiras.Any(q => !q.Excluido && q.Imei == imei && q.Idoso.IdCliente == idCliente))
+            if (!PulseirasDoCliente(_context).Any(q => !q.Excluido && q.Imei == imei))
             {
                 return BadRequest($"Pulseira não encontrada com o IMEI: {imei}");
             }

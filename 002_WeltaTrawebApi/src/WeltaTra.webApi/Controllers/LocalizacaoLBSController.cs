@@ -50,8 +50,7 @@ namespace WeltaTra.WebApi.Controllers
                 return BadRequest("O tamanho da página deve ser maior que 0");
 
             // Get pulseira by imei
-            var idCliente = Cliente().Id;
-            var pulseira = _context.Pulseiras.AsNoTracking().FirstOrDefault(q => q.Imei == filter.Imei && q.Idoso.IdCliente == idCliente);
+            var pulseira = PulseirasDoCliente(_context).FirstOrDefault(q => q.Imei == filter.Imei);
             if (pulseira == null)
                 return BadRequest("Pulseira não encontrada com o IMEI: " + filter.Imei);
 

@@ -67,8 +67,7 @@ namespace WeltaTra.WebApi.Controllers
         [HttpGet, Route("~/Pulseiras/SolicitarLocalizacaoAtual/{imei}")]
         public IHttpActionResult SolicitarLocalizacaoAtual(string imei)
         {
-            var idCliente = Cliente().Id;
-            var pulseira = _context.Pulseiras.AsNoTracking().FirstOrDefault(q => !q.Excluido && (q.Imei == imei) && q.Idoso.IdCliente == idCliente);
+            var pulseira = PulseirasDoCliente(_context).FirstOrDefault(q => !q.Excluido && (q.Imei == imei));
 
             if (pulseira == null)
                 return BadRequest($"Pulseira não encontrada com o IMEI: {imei}");
@@ -84,8 +83,7 @@ namespace WeltaTra.WebApi.Controllers
         [HttpPost, Route("~/Pulseiras/DefinirModoDeTrabalho")]
         public IHttpActionResult DefinirModoDeTrabalho([FromBody] ModoDeTrabalhoViewModel viewModel)
         {
-            var idCliente = Cliente().Id;
-            var pulseira = _context.Pulseiras.AsNoTracking().FirstOrDefault(q => !q.Excluido && (q.Imei == viewModel.Imei) && q.Idoso.IdCliente == idCliente);
+            var pulseira = PulseirasDoCliente(_context).FirstOrDefault(q => !q.Excluido && (q.Imei == viewModel.Imei));
 
             if (pulseira == null)
                 return BadRequest($"Pulseira não encontrada com o IMEI: {viewModel.Imei}");
@@ -101,8 +99,7 @@ namespace WeltaTra.WebApi.Controllers
         [HttpPost, Route("~/Pulseiras/DefinirIntervaloDeLeitura")]
         public IHttpActionResult DefinirIntervaloDeLeitura([FromBody] IntervaloDeLeituraViewModel viewModel)
         {
-            var idCliente = Cliente().Id;
-            var pulseira = _context.Pulseiras.AsNoTracking().FirstOrDefault(q => !q.Excluido && (q.Imei == viewModel.Imei) && q.Idoso.IdCliente == idCliente);
+            var pulseira = PulseirasDoCliente(_context).FirstOrDefault(q => !q.Excluido && (q.Imei == viewModel.Imei));
 
             if (pulseira == null)
                 return BadRequest($"Pulseira não encontrada com o IMEI: {viewModel.Imei}");
@@ -118,8 +115,7 @@ namespace WeltaTra.WebApi.Controllers
         [HttpPost, Route("~/Pulseiras/DefinirConfiguracao")]
         public IHttpActionResult DefinirConfiguracao([FromBody] ConfiguracaoDaPulseiraViewModel viewModel)
         {
-            var idCliente = Cliente().Id;
-            var pulseira = _context.Pulseiras.AsNoTracking().FirstOrDefault(q => !q.Excluido && (q.Imei == viewModel.Imei) && q.Idoso.IdCliente == idCliente);
+            var pulseira = PulseirasDoCliente(_context).FirstOrDefault(q => !q.Excluido && (q.Imei == viewModel.Imei));
 
             if (pulseira == null)
                 return BadRequest($"Pulseira não encontrada com o IMEI: {viewModel.Imei}");
@@ -138,8 +134,7 @@ namespace WeltaTra.WebApi.Controllers
         [HttpPost, Route("~/Pulseiras/Resetar/{imei}")]
         public IHttpActionResult Resetar(string imei)
         {
-            var idCliente = Cliente().Id;
-            var pulseira = _context.Pulseiras.AsNoTracking().FirstOrDefault(q => !q.Excluido && (q.Imei == imei) && q.Idoso.IdCliente == idCliente);
+            var pulseira = PulseirasDoCliente(_context).FirstOrDefault(q => !q.Excluido && (q.Imei == imei));
 
             if (pulseira == null)
                 return BadRequest($"Pulseira não encontrada com o IMEI: {imei}");
