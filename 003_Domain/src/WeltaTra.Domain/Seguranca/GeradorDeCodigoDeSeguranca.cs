@@ -16,7 +16,10 @@ namespace WeltaTra.Domain.Seguranca
         public string Gerar(int id)
         {
             var codigo = Convert.ToBase64String(Encoding.UTF8.GetBytes("IRONBUG" + Guid.NewGuid()));
-            Codigos.Add(codigo, id);
+            lock (Codigos)
+            {
+                Codigos.Add(codigo, id);
+            }
             return codigo;
         }
 
@@ -24,11 +27,14 @@ namespace WeltaTra.Domain.Seguranca
         {
             codigo = codigo ?? "";
             codigo = codigo.Replace(' ', '+');
-            if (Codigos.ContainsKey(codigo))
+            lock (Codigos)
             {
-                var id = Codigos[codigo];
-                Codigos.Remove(codigo);
-                return id;
+                if (Codigos.ContainsKey(codigo))
+                {
+                    var id = Codigos[codigo];
+                    Codigos.Remove(codigo);
+                    return id;
+                }
             }
 
             return 0;

@@ -17,14 +17,13 @@ namespace WeltaTra.Domain.Helpers
             var url = Converter.DecodeFrom64(base64);
             if (string.IsNullOrEmpty(url)) { return; }
 
-            url = HttpUtility.UrlDecode(url);
             var params64 = url.Split('&');
             foreach (var param in params64)
             {
                 if (param.IndexOf("=") != -1)
                 {
-                    var key = param.Substring(0, param.IndexOf("="));
-                    var value = param.Substring(param.IndexOf("=") + 1);
+                    var key = HttpUtility.UrlDecode(param.Substring(0, param.IndexOf("=")));
+                    var value = HttpUtility.UrlDecode(param.Substring(param.IndexOf("=") + 1));
                     if (!string.IsNullOrEmpty(key))
                     {
                         _dictionary.Add(key, value);
@@ -73,13 +72,13 @@ namespace WeltaTra.Domain.Helpers
         public static T GetDecodeBase<T>(string valueBase64)
         {
             if (string.IsNullOrEmpty(valueBase64)) { return default(T); }
-            var url = HttpUtility.UrlDecode(Converter.DecodeFrom64(valueBase64));
+            var url = Converter.DecodeFrom64(valueBase64);
             if (url == null) { return default(T); }
             var array = url.Split('&');
             if (string.IsNullOrEmpty(array[0])) { return default(T); }
             var type = typeof(T);
             type = Nullable.GetUnderlyingType(type) ?? type;
-            return (T)Convert.ChangeType(array[0], type);
+            return (T)Convert.ChangeType(HttpUtility.UrlDecode(array[0]), type);
         }
     }
 }
