@@ -1,8 +1,8 @@
 // Exemplo das chamadas do domínio que nenhuma rota alcança: faz a parte de quem as chama (o gateway dos relógios, o
 // back office, a página de senha do site), composto como Program.cs, contra o banco e os stand-ins de ./iniciar.sh.
 //     dotnet run exemplo.cs -- <chamada> <argumentos>
-#:project 002_WeltaTrawebApi/WeltaTra.WebApi.csproj
-#:property AppConfig=002_WeltaTrawebApi/App.config
+#:project WeltaTra.WebApi/WeltaTra.WebApi.csproj
+#:property AppConfig=WeltaTra.WebApi/App.config
 #:property PublishAot=false
 #:property Nullable=disable
 
