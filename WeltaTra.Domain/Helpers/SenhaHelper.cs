@@ -33,9 +33,9 @@ namespace WeltaTra.Domain.Helpers
 
         public static string GerarSenhaPronunciavel(int tamanho)
         {
-            var consoantes = Enumerable.Range('a', 26).Select(q=> (char)q).ToArray();
+            var letras = Enumerable.Range('a', 26).Select(q=> (char)q).ToArray();
             var vogais = "aeiou".ToCharArray();
-            var consoantesApenas = consoantes.Where(w => !vogais.Contains(w)).ToArray();
+            var consoantesApenas = letras.Where(w => !vogais.Contains(w)).ToArray();
 
             if (tamanho < 3)
             {

@@ -61,8 +61,8 @@ namespace WeltaTra.WebApi.Controllers
                 return BadRequest("Só é possível alterar o próprio cadastro");
             }
 
-            var emailInvalido = !_context.Usuarios.AsNoTracking().Where(q => !q.Excluido).Any(q => q.Email == viewModel.Email && q.Id != viewModel.Id);
-            if (!emailInvalido)
+            var emailDisponivel = !_context.Usuarios.AsNoTracking().Where(q => !q.Excluido).Any(q => q.Email == viewModel.Email && q.Id != viewModel.Id);
+            if (!emailDisponivel)
             {
                 return BadRequest("O e-mail informado não está disponível");
             }

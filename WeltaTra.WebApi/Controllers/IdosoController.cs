@@ -30,17 +30,15 @@ namespace WeltaTra.WebApi.Controllers
             var cliente = this.Cliente();
             var idososQuery = _context.Idosos.AsNoTracking().Where(q => q.IdCliente == cliente.Id && !q.Excluido);
 
-            var idoIds = idososQuery.Select(q => q.Id);
-            var pulseirasQuery = _context.Pulseiras.Where(q => q.IdIdoso != null && idoIds.Contains(q.IdIdoso.Value));
+            var idsIdosos = idososQuery.Select(q => q.Id);
+            var pulseirasQuery = _context.Pulseiras.Where(q => q.IdIdoso != null && idsIdosos.Contains(q.IdIdoso.Value));
 
             var idosos = idososQuery.Map().To<IEnumerable<IdosoDto>>();
             foreach (var viewModel in idosos)
             {
                 var idoso = idososQuery.First(q => q.Id == viewModel.Id);
                 var pulseira = pulseirasQuery.FirstOrDefault(q => q.IdIdoso == idoso.Id) ?? new Pulseira();
-                var model = pulseira.Map().To<PulseiraDto>();
-
-                viewModel.Pulseira = model;
+                viewModel.Pulseira = pulseira.Map().To<PulseiraDto>();
             }
 
             return Ok(idosos);

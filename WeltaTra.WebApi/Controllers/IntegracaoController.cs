@@ -52,14 +52,14 @@ namespace WeltaTra.WebApi.Controllers
 
                 if (!string.IsNullOrEmpty(filter.ChaveEmpresa))
                 {
-                    var empresaId = Convert.ToInt32(Converter.Decrypt(filter.ChaveEmpresa.ToString(), Settings.CHAVE));
+                    var empresaId = Convert.ToInt32(Converter.Decrypt(filter.ChaveEmpresa, Settings.CHAVE));
                     query = query.Where(x => x.Idoso.Cliente.Empresa_Id == empresaId);
                 }
 
                 if (!string.IsNullOrEmpty(filter.ChaveCliente))
                 {
-                    var chaveCliente = Convert.ToInt32(Converter.Decrypt(filter.ChaveCliente.ToString(), Settings.CHAVE));
-                    query = query.Where(x => x.Idoso.IdCliente == chaveCliente);
+                    var clienteId = Convert.ToInt32(Converter.Decrypt(filter.ChaveCliente, Settings.CHAVE));
+                    query = query.Where(x => x.Idoso.IdCliente == clienteId);
                 }
 
                 if (filter.DataInicial.HasValue)
@@ -109,14 +109,14 @@ namespace WeltaTra.WebApi.Controllers
 
                 if (!string.IsNullOrEmpty(filter.ChaveEmpresa))
                 {
-                    var empresaId = Convert.ToInt32(Converter.Decrypt(filter.ChaveEmpresa.ToString(), Settings.CHAVE));
+                    var empresaId = Convert.ToInt32(Converter.Decrypt(filter.ChaveEmpresa, Settings.CHAVE));
                     query = query.Where(q => q.Idoso.Cliente.Empresa_Id == empresaId);
                 }
 
                 if (!string.IsNullOrEmpty(filter.ChaveCliente))
                 {
-                    var chaveCliente = Convert.ToInt32(Converter.Decrypt(filter.ChaveCliente.ToString(), Settings.CHAVE));
-                    query = query.Where(q => q.Idoso.IdCliente == chaveCliente);
+                    var clienteId = Convert.ToInt32(Converter.Decrypt(filter.ChaveCliente, Settings.CHAVE));
+                    query = query.Where(q => q.Idoso.IdCliente == clienteId);
                 }
 
                 if (filter.DataInicial.HasValue)

@@ -67,7 +67,7 @@ namespace WeltaTra.WebApi.Controllers
                 query = query.Where(q => q.Data < dataFinal);
             }
 
-            filter.Predicate = nameof(Monitoramento.Data);
+            filter.Predicate = nameof(Localizacao.Data);
             filter.Reverse = true;
 
             var result = query.Paginate(filter);

@@ -34,10 +34,10 @@ namespace WeltaTra.WebApi.Controllers
         {
             var pulseira = viewModel.Map<PulseiraDto>().To<Pulseira>();
 
-            var p = await _context.Pulseiras.AsNoTracking().FirstOrDefaultAsync(q => !q.Excluido && (q.Imei == viewModel.Imei));
+            var pulseiraDoBanco = await _context.Pulseiras.AsNoTracking().FirstOrDefaultAsync(q => !q.Excluido && (q.Imei == viewModel.Imei));
 
-            if (p != null)
-                return this.Map<PulseiraDto>(p);
+            if (pulseiraDoBanco != null)
+                return this.Map<PulseiraDto>(pulseiraDoBanco);
 
             pulseira.DataDeAtualizacao = DateTimeHelper.HorarioDeBrasilia(DateTime.Now);
             _context.Pulseiras.Add(pulseira);
@@ -49,15 +49,15 @@ namespace WeltaTra.WebApi.Controllers
         [AllowAnonymous, HttpPut, Route]
         public async Task<IHttpActionResult> Update([FromBody] PulseiraDto viewModel)
         {
-            var p = await _context.Pulseiras.FirstOrDefaultAsync(q => !q.Excluido && (q.Imei == viewModel.Imei));
+            var pulseiraDoBanco = await _context.Pulseiras.FirstOrDefaultAsync(q => !q.Excluido && (q.Imei == viewModel.Imei));
 
-            if (p == null)
+            if (pulseiraDoBanco == null)
                 return Ok();
             
-            p.DataDeAtualizacao = DateTimeHelper.HorarioDeBrasilia(DateTime.Now);
-            p.Bateria = viewModel.Bateria;
-            p.SinalGsm = viewModel.SinalGsm;
-            _context.Pulseiras.AddOrUpdate(p);
+            pulseiraDoBanco.DataDeAtualizacao = DateTimeHelper.HorarioDeBrasilia(DateTime.Now);
+            pulseiraDoBanco.Bateria = viewModel.Bateria;
+            pulseiraDoBanco.SinalGsm = viewModel.SinalGsm;
+            _context.Pulseiras.AddOrUpdate(pulseiraDoBanco);
 
             await _context.SaveChangesAsync();
 
